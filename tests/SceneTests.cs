@@ -131,4 +131,22 @@ public class SceneTests
             Assert.Same(m.quizInstructions, m.carImgHolder.sprite);
         }
     }
+
+    [Fact]
+    public void NextRoundShowsItsOwnCarsWrongNamesAndTheRoundCounterWraps()
+    {
+        var m = StartedScene();
+        PlayRound(m);
+        m.PlayNextQuiz();
+        m.StartQuiz();
+        Assert.Equal(m.incorrectAnswers.Skip(30).Take(3), ButtonTexts(m).Where((_, i) => i != m.correctAnswerInt));
+
+        m.PlayNextQuiz();
+        for (int round = 1; round < m.correctAnswers.Length / m.quizLength; round++)
+        {
+            PlayRound(m);
+            m.PlayNextQuiz();
+        }
+        Assert.Equal(0, m.quizNum);
+    }
 }

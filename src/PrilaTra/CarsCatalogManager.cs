@@ -414,11 +414,11 @@ public class CarsCatalogManager : MonoBehaviour
             }
             else if(i != correctAnswerIndex[carID])
             {
-                // Each question uses three wrong names, so this offset is quizInt*3 plus iterator
-                // 0..2, with quizNum*quizLength added on top. Question 3 of round 0 reads entries
-                // 9, 10 and 11 of incorrectAnswers. Later rounds add only quizLength, not
-                // quizLength*3, so they do not start past the entries used by earlier rounds.
-                incorrectAnswerIdx = (quizInt * 3) + (quizNum * quizLength) + iterator;
+                // Each car has three wrong names, so this offset is carID*3 plus iterator 0..2:
+                // quizInt*3, with quizNum*quizLength*3 added for the rounds before. Question 3 of
+                // round 0 reads entries 9, 10 and 11 of incorrectAnswers; question 0 of round 1
+                // reads 30, 31 and 32.
+                incorrectAnswerIdx = (quizInt * 3) + (quizNum * quizLength * 3) + iterator;
                 
                 if(debug){print("incorrectAnswerIdx : " + incorrectAnswerIdx);}
 
