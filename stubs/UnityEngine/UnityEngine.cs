@@ -30,7 +30,9 @@ namespace UnityEngine
         public GameObject gameObject { get; } = new GameObject();
 
         // Calls the method of that name on this component, private ones too, as Unity sends Start and Update.
-        public void SendMessage(string methodName) =>
+        public void SendMessage(string methodName) => Call(methodName);
+
+        internal object Call(string methodName) =>
             GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)
                 .Invoke(this, null);
     }
@@ -50,8 +52,7 @@ namespace UnityEngine
         // Runs the routine through to its end at once, waiting out each WaitForSeconds it yields.
         public void StartCoroutine(string methodName)
         {
-            var routine = (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Invoke(this, null);
+            var routine = (IEnumerator)Call(methodName);
             while (routine.MoveNext())
             {
                 if (routine.Current is WaitForSeconds wait)
