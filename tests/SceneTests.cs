@@ -19,6 +19,7 @@ public class SceneTests
         for (int i = 0; i < m.quizLength; i++)
         {
             m.StartQuiz();
+            m.startTime = Time.time - 1;
             m.CheckAnswer(m.correctAnswerInt);
         }
     }
@@ -96,6 +97,15 @@ public class SceneTests
         Assert.Same(m.correctAnswerBtnImg, m.carBtnImgs[right].sprite);
         Assert.Same(m.wrongAnswerBuzz, m.audioSource.clip);
         Assert.Equal(0, m.correctCount);
+
+        for (int i = 1; i < m.quizLength; i++)
+        {
+            m.StartQuiz();
+            m.CheckAnswer((m.correctAnswerInt + 1) % 4);
+        }
+        Assert.Equal("0", m.rpmReadout.text);
+        Assert.Equal(0f, m.rpmDial.fillAmount);
+        Assert.Equal("0", m.finalScoreReadout.text);
     }
 
     [Fact]
@@ -130,6 +140,13 @@ public class SceneTests
             Assert.False(m.finalScoreBG.gameObject.activeSelf);
             Assert.Same(m.quizInstructions, m.carImgHolder.sprite);
         }
+
+        m.StartQuiz();
+        m.CheckAnswer(m.correctAnswerInt);
+        Assert.Same(m.carImg[0], m.carImgHolder.sprite);
+        Assert.Equal("1", m.correctCountReadout.text);
+        Assert.Equal(m.reactionTime.ToString("f3"), m.avgReactTimeReadout.text);
+        Assert.Equal(7f - m.reactionTime, m.rpmScore, 3);
     }
 
     [Fact]
@@ -140,6 +157,8 @@ public class SceneTests
         m.PlayNextQuiz();
         m.StartQuiz();
         Assert.Equal(m.incorrectAnswers.Skip(30).Take(3), ButtonTexts(m).Where((_, i) => i != m.correctAnswerInt));
+        m.CheckAnswer(m.correctAnswerInt);
+        Assert.Equal(m.reactionTime.ToString("f3"), m.avgReactTimeReadout.text);
 
         m.PlayNextQuiz();
         for (int round = 1; round < m.correctAnswers.Length / m.quizLength; round++)

@@ -464,9 +464,9 @@ public class CarsCatalogManager : MonoBehaviour
         float rpmPctFactor = 0f;
 
         // The gauge value is 7 minus the mean reaction time of correct answers, in seconds. A mean
-        // of 1.5 s gives 5.5, shown as 5500 rpm. Slower means drop it below zero. Called only
-        // after correctCount has been incremented, so the division never sees zero.
-        rpmScore = 7f - (correctTotalTime / correctCount); 
+        // of 1.5 s gives 5.5, shown as 5500 rpm. Slower means drop it below zero. A round can end
+        // with no correct answers, so the gauge then reads zero.
+        rpmScore = correctCount > 0 ? 7f - (correctTotalTime / correctCount) : 0f; 
         rpmReadout.text = Mathf.Round(rpmScore * 1000f).ToString();
         // This maps 7000 rpm to 1. It is then scaled by fillDegree, so a full score fills only 74%
         // of the dial image. 5500 rpm gives 0.786 * 0.74 = 0.58.
@@ -559,8 +559,9 @@ public class CarsCatalogManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets only the per-round counter. quizNum is kept, so the next round continues in the
-    /// catalog. correctCount, totalTime and correctTotalTime also carry over.
+    /// Resets only the per-round counter and time. quizNum is kept, so the next round continues in the
+    /// catalog. correctCount and correctTotalTime also carry over; totalTime restarts with
+    /// quizInt, which the average reaction time divides it by.
     /// </summary>
     public void PlayNextQuiz()
     {
@@ -569,6 +570,7 @@ public class CarsCatalogManager : MonoBehaviour
        finalScoreBG.gameObject.SetActive(false);
        carImgHolder.sprite = quizInstructions;
        quizInt = 0;
+       totalTime = 0;
     }
 
     public void PlayAgain()
@@ -578,6 +580,10 @@ public class CarsCatalogManager : MonoBehaviour
        finalScoreBG.gameObject.SetActive(false);
        carImgHolder.sprite = quizInstructions;
        quizInt = 0;
+       quizNum = 0;
+       correctCount = 0;
+       totalTime = 0;
+       correctTotalTime = 0;
     }
 }
 }
