@@ -559,8 +559,8 @@ public class CarsCatalogManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets only the per-round counter and time. quizNum is kept, so the next round continues in the
-    /// catalog. correctCount and correctTotalTime also carry over; totalTime restarts with
+    /// Resets only the per-round counter and time. quizNum is kept, so the next round continues
+    /// in the catalog. correctCount and correctTotalTime also carry over; totalTime restarts with
     /// quizInt, which the average reaction time divides it by.
     /// </summary>
     public void PlayNextQuiz()
