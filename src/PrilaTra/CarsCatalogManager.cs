@@ -258,11 +258,9 @@ public class CarsCatalogManager : MonoBehaviour
     {
         if(timerIsRunning)
         {
-            float t = Time.time - startTime;
-		    // Time.time is in seconds, so this keeps the readout below 1000 s. It shows seconds
-		    // with three decimals, not milliseconds.
-		    float ms = t % 1000;
-            questionTimerReadout.text = ms.ToString("f3");
+		    // Time.time is in seconds, so this keeps the readout below 1000 s.
+		    float seconds = (Time.time - startTime) % 1000;
+            questionTimerReadout.text = seconds.ToString("f3");
         } 
     }
 
